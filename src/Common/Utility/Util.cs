@@ -80,7 +80,7 @@ namespace RALTADEX.Common.Utility
             return dis;
         }
 
-        public static string FormatGold(int gold)
+        public static string FormatGold(this int gold)
         {
             string goldStr = gold.ToString();
             int goldStrLength = goldStr.Length;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using RALTADEX.Common;
-using RALTADEX.Darts.Animation;
 using RALTADEX.Darts.GameLogic.Battle.Player;
 using RALTADEX.Darts.GameLogic.Core;
-using RALTADEX.Darts.UI;
 using RALTADEX.Darts.Utility;
 using UnityEngine;
 

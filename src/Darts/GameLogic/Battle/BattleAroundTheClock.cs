@@ -1,8 +1,6 @@
 using RALTADEX.Common;
-using RALTADEX.Darts.Animation;
 using RALTADEX.Darts.GameLogic.Battle.Player;
 using RALTADEX.Darts.GameLogic.Core;
-using RALTADEX.Darts.UI;
 using RALTADEX.Darts.Utility;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using RALTADEX.Common;
 using RALTADEX.Common.Input;
 using DG.Tweening;
-using RALTADEX.Common.UnityExtend;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using RALTADEX.Common.UI;

@@ -116,7 +116,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
             }
             else
             {
-                Common.UnityLog.LogError("Cannot find suitable target zones for CountUp ai");
+                RALTADEX.Common.UnityLog.LogError("Cannot find suitable target zones for CountUp ai");
                 TargetZone zone = new TargetZone();
                 zone.scoreZone = EScoreZone.Score_20;
                 zone.timesZone = ETimesZone.Tripple;

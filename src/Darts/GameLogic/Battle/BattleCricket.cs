@@ -528,7 +528,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
             }
             else
             {
-                Common.UnityLog.LogError("Cannot find suitable target zones for Cricket ai");
+                RALTADEX.Common.UnityLog.LogError("Cannot find suitable target zones for Cricket ai");
             }
 
             //1 remove zones that both of the players have been unlocked

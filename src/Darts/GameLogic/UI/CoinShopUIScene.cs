@@ -2,7 +2,6 @@ using RALTADEX.Common;
 using RALTADEX.Common.UI;
 using RALTADEX.Common.Utility;
 using RALTADEX.Darts.GameLogic.Core;
-using RALTADEX.Darts.GameLogic.Manager;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,6 @@
 using DG.Tweening;
 using RALTADEX.Common;
-using RALTADEX.Darts.GameLogic.Battle.BattleCricket;
+using static RALTADEX.Darts.GameLogic.Battle.BattleCricket;
 using RALTADEX.Darts.GameLogic.Battle.Player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -81,7 +81,7 @@ namespace RALTADEX.Darts.GameLogic.UI
 
         public void SetCharacterLockSign(CharacterBase character, ECricketScore scoreZone, ELockSign lockSign, int score) {
             int index = scoreZone == ECricketScore.Score_Bullseye ? 0 : (int)scoreZone - 14;
-            if (character.Character == CharacterSettings.ECharacter.Profile) {
+            if (character.Character == EPlayer.Player) {
                 playerLockControl[index].SetLockSign(lockSign);
                 playerScoreTxt.text = score.ToString();
             } else {

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using RALTADEX.Darts.GameLogic.Battle.BattleCricket;
+using static RALTADEX.Darts.GameLogic.Battle.BattleCricket;
 using UnityEngine;
 using UnityEngine.UI;
 
