@@ -32,16 +32,30 @@ namespace Darts.Tests
             {
                 Prefs = Path.Combine(Path.GetTempPath(), "darts-test-" + Guid.NewGuid().ToString("N") + ".txt");
             }
-            // A battle left running by the last test leaves the game: its handler of the board's
-            // signal would otherwise outlive it in the static SignalMgr.
+            LeaveBattle();
+            Host.Boot(Prefs, Log.Add);
+            UnityEngine.Random.InitState(7);
+            Host.Wait(1f);
+        }
+
+        /// <summary>Starts the trajectory rig in place of the game.</summary>
+        public static void BootShootTest()
+        {
+            LeaveBattle();
+            Host.BootShootTest(Log.Add);
+        }
+
+        /// <summary>
+        /// A battle left running by the last test leaves the game first: its handler of the board's
+        /// signal would otherwise outlive it in the static SignalMgr.
+        /// </summary>
+        static void LeaveBattle()
+        {
             if (GameFrame.Instance != null && GameFrame.Instance.CurrentBattle != null)
             {
                 GameFrame.Instance.ExitBattle();
             }
             Log.Clear();
-            Host.Boot(Prefs, Log.Add);
-            UnityEngine.Random.InitState(7);
-            Host.Wait(1f);
         }
 
         public static void Run(params string[] commands)

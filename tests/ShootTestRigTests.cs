@@ -15,7 +15,7 @@ namespace Darts.Tests
         [Fact]
         public void FThrowsTheDartAndRResetsIt()
         {
-            Host.BootShootTest(Game.Log.Add);
+            Game.BootShootTest();
             string start = DartPosition();
             Host.Run("key F");
             Host.Run("wait 0.2");
