@@ -36,21 +36,13 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        private readonly string stateName;
-
         public float normalizedTime { get; }
         public int shortNameHash { get; }
 
         internal AnimatorStateInfo(string stateName, float normalizedTime)
         {
-            this.stateName = stateName;
             this.normalizedTime = normalizedTime;
             shortNameHash = Animator.StringToHash(stateName);
-        }
-
-        public bool IsName(string name)
-        {
-            return stateName != null && (name == stateName || name == "Base Layer." + stateName);
         }
     }
 

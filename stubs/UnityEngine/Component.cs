@@ -113,14 +113,6 @@ namespace UnityEngine
             return Coroutine.Start(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this)
-            {
-                routine.Stop();
-            }
-        }
-
         public void StopAllCoroutines()
         {
             Coroutine.StopAll(this);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutines (no engine here): YieldInstruction, WaitForSeconds, CustomYieldInstruction and Coroutine.
+// Stand-in for Unity's coroutines (no engine here): WaitForSeconds, CustomYieldInstruction and Coroutine.
 // A coroutine is a stack of iterators: a yielded IEnumerator (a CustomYieldInstruction too) runs inside its parent, which
 // goes on when it ends; yield null waits a frame, WaitForSeconds the time, a yielded Coroutine its end.
 using System;
@@ -7,11 +7,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -40,7 +36,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         private static readonly List<Coroutine> running = new List<Coroutine>();
 

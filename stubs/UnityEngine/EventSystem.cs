@@ -6,11 +6,6 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; internal set; }
 
-        public bool IsPointerOverGameObject()
-        {
-            return false;
-        }
-
         public bool IsPointerOverGameObject(int pointerId)
         {
             return false;

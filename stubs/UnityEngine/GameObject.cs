@@ -126,18 +126,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         // Depth first, itself included; inactive objects are skipped.
         public T GetComponentInChildren<T>()
         {

@@ -41,11 +41,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object exists)
-        {
-            return !IsNull(exists);
-        }
-
         public override bool Equals(object other)
         {
             return other is Object o ? this == o : other == null && destroyed;

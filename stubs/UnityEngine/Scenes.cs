@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
@@ -54,11 +54,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data)
         {
             this.data = data;
-        }
-
-        public string name
-        {
-            get { return data?.name; }
         }
 
         public string path

@@ -8,16 +8,12 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => (RectTransform)transform;
     }
 
-    public class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text { get; set; } = "";
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         private float fill = 1f;
 
@@ -30,7 +26,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
     }
 

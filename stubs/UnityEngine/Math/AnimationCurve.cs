@@ -40,8 +40,6 @@ namespace UnityEngine
             this.keys = keys;
         }
 
-        public int length { get { return keys.Length; } }
-
         public float Evaluate(float time)
         {
             if (keys == null || keys.Length == 0)

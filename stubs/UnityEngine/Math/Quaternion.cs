@@ -1,11 +1,10 @@
 // Stand-in for Unity's UnityEngine.Quaternion (no engine here): a rotation struct with public x, y, z, w fields; Euler angles in degrees applied Z, then X, then Y.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     [Serializable]
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x;
         public float y;
@@ -148,10 +147,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Degrees360(ax), Degrees360(ay), Degrees360(az));
             }
-            set
-            {
-                this = Euler(value);
-            }
         }
 
         static float Degrees360(double radians)
@@ -160,28 +155,6 @@ namespace UnityEngine
             d -= Math.Floor(d / 360.0) * 360.0;
             float f = (float)d;
             return f >= 360f ? 0f : f;
-        }
-
-        static float Dot(Quaternion a, Quaternion b)
-        {
-            return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-        }
-
-        // As Unity: equal when the two rotations are (almost) the same.
-        public static bool operator ==(Quaternion a, Quaternion b)
-        {
-            return Dot(a, b) > 0.999999f;
-        }
-
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
-        public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
-        public override bool Equals(object other) { return other is Quaternion && Equals((Quaternion)other); }
-        public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
         }
     }
 }
