@@ -70,7 +70,7 @@ namespace Example
 
         public static void Print(string line)
         {
-            Engine.Output("[" + Time.time.ToString("0.00", Inv) + "] " + line);
+            Debug.Log(line);
         }
 
         public static void Frames(int count)
@@ -181,8 +181,7 @@ namespace Example
             }
             foreach (ShootTest rig in Engine.FindAll<ShootTest>())
             {
-                Vector3 p = rig.transform.position;
-                lines.Add(rig.gameObject.name + ": position (" + p.x.ToString("0.000", Inv) + ", " + p.y.ToString("0.000", Inv) + ", " + p.z.ToString("0.000", Inv) + ")");
+                lines.Add(rig.gameObject.name + ": position " + rig.transform.position);
             }
             foreach (string line in lines) Print(line);
             return lines;
