@@ -75,16 +75,21 @@ namespace Darts.Tests
         }
 
         [Fact]
-        public void PauseNewGameStartsOver()
+        public void PauseNewGameStartsOverAndTheDartInTheAirFliesNoMore()
         {
-            BattleBase battle = PauseAfterOneThrow();
-            Game.Run("click PauseUIScene.NewGame", "wait 1");
+            Game.Boot();
+            BattleBase battle = Game.StartBattle(GameFrame.EGameMode.CountUp);
+            // Paused and started over while the first dart, a treble 20, is still in the air.
+            Game.Run("swipe 540 300 540 1000 0.3", "click GenerateBattleControl.OnPause", "wait 0.2", "click PauseUIScene.NewGame", "wait 1");
             Assert.Same(battle, Game.Battle);
             Assert.False(battle.Paused);
             Assert.False(Game.IsOpen(Pause));
             Assert.Null(Game.Text("firstShotTxt"));
-            Game.ThrowAt(20, ETimesZone.Tripple);
-            Assert.Equal("60", Game.Text("finalScoreTxt"));
+            for (int i = 0; i < 3; i++) Game.ThrowAt(20, ETimesZone.Single);
+            Assert.Equal(new[] { "20", "20", "20", "60" },
+                new[] { Game.Text("firstShotTxt"), Game.Text("secondShotTxt"), Game.Text("thirdShotTxt"), Game.Text("finalScoreTxt") });
+            Assert.True(Game.WaitUntil(() => battle.CurPlayer == EPlayer.AI, 5f));
+            Assert.Equal(3, Game.Log.Count(l => l.Contains("Shoot result")));
         }
 
         [Fact]

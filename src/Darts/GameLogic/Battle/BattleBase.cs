@@ -734,6 +734,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
         {
             foreach (Dart dart in playerUsedDartList)
             {
+                dart.ResetState();
                 dart.gameObject.SetActive(false);
                 dart.transform.localScale = Vector3.one;
                 playerDartList.Add(dart);

@@ -117,6 +117,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
 			{
 				// Scale is reset because a dart in flight is lerped from dartReadyScale, and a
 				// reused dart must not keep that value.
+				dart.ResetState();
 				dart.transform.localScale = Vector3.one;
 				dart.gameObject.SetActive(false);
 				npcDartList.Add(dart);
