@@ -8,6 +8,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using RALTADEX.Common.UI;
+using RALTADEX.Darts.GameLogic.UI;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -129,10 +130,19 @@ namespace Example
 
         /// <summary>
         /// A finger down at (x0, y0) for one frame, moving evenly to (x1, y1) over the given seconds,
-        /// then up for one frame (screen pixels, y up).
+        /// then up for one frame (screen pixels, y up). Refused while a pop-up window is open.
         /// </summary>
         public static void Swipe(float x0, float y0, float x1, float y1, float seconds)
         {
+            // A pop-up window's panel takes the touch in the game; the stand-in has no raycaster to say so.
+            foreach (UIWindow win in Engine.FindAll<UIWindow>())
+            {
+                if (win.windowMode == UIWindow.EWindowMode.Popup && win.gameObject.activeInHierarchy)
+                {
+                    Print("swipe: refused, " + win.GetType().Name + " is open");
+                    return;
+                }
+            }
             int frames = Math.Max(1, (int)Math.Round(seconds * 60f));
             Vector2 from = new Vector2(x0, y0), to = new Vector2(x1, y1);
             Vector2 step = (to - from) / frames;
@@ -159,8 +169,8 @@ namespace Example
         }
 
         /// <summary>
-        /// Prints the open windows (interactable or not), the text of every active Text, and the
-        /// rig's dart when ShootTest runs; returns the printed lines.
+        /// Prints the open windows (interactable or not), the text of every active Text, cricket's
+        /// lock slots that have marks, and the rig's dart when ShootTest runs; returns the printed lines.
         /// </summary>
         public static List<string> Show()
         {
@@ -178,6 +188,12 @@ namespace Example
                 {
                     lines.Add(text.gameObject.name + ": " + text.text.Replace("\r\n", "\n").Replace('\r', '\n').Replace("\n", "\\n"));
                 }
+            }
+            foreach (CricketLockControl slot in Engine.FindAll<CricketLockControl>())
+            {
+                int marks = 0;
+                foreach (Image sign in slot.lockSignImgs) if (sign.gameObject.activeInHierarchy) marks++;
+                if (marks > 0) lines.Add(slot.gameObject.name + ": " + marks + (marks == 1 ? " mark" : " marks"));
             }
             foreach (ShootTest rig in Engine.FindAll<ShootTest>())
             {

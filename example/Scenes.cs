@@ -40,6 +40,9 @@ namespace Example
                 // The scene's persistent listeners of the two switches.
                 option.musicToggle.onValueChanged.AddListener(option.OnMusicToggle);
                 option.sfxToggle.onValueChanged.AddListener(option.OnSFXToggle);
+                // A rule's title and text sit in the description panel.
+                option.descTitleTxt.transform.SetParent(option.descriptionPanel.transform);
+                option.descriptionTxt.transform.SetParent(option.descriptionPanel.transform);
             });
             Window<ShopUIScene>(Mode.FullCover, shop =>
             {
@@ -47,6 +50,8 @@ namespace Example
                 shop.scrollItem.highlightImg.gameObject.SetActive(false);
                 shop.scrollItem.useImg.gameObject.SetActive(false);
                 shop.scrollItem.gameObject.SetActive(false);
+                // The gold price is the gold buy button's label.
+                shop.goldBtnText.transform.SetParent(shop.buyButtonGold.transform);
             });
             Engine.RegisterScene(GameConstDefine.BATTLE_SCENE_PATH, Battle);
             Engine.RegisterScene(GameConstDefine.GAME_SHOW_MAIN_SCENE_PATH, ShowMain);
@@ -163,6 +168,8 @@ namespace Example
             gbc.guideGo.SetActive(false);
             // The round banner's number shows and hides with its canvas group.
             gbc.commonBattleUI.roundAnimTxt.transform.SetParent(gbc.commonBattleUI.roundTxtCanvas.transform);
+            // The round number sits in the round panel, which practice hides.
+            gbc.commonBattleUI.roundTxt.transform.SetParent(gbc.commonBattleUI.roundNumGo.transform);
 
             CricketBattleUI cricket = gbc.cricketBattleUI;
             for (int i = 14; i <= 20; i++)
@@ -207,8 +214,10 @@ namespace Example
             Engine.FillPlaceholders(boardGo);
             PoseBoard(board);
 
+            // ShootTest aims wantHeight (1) above and horizonOffset (0.1) to the right of where its
+            // dart starts, so the dart starts that far below and to the left of the bull.
             GameObject dartGo = new GameObject("ShootTestDart");
-            dartGo.transform.position = new Vector3(0f, 0f, -2.1f);
+            dartGo.transform.position = new Vector3(-0.1f, -1f, -2.1f);
             ShootTest rig = dartGo.AddComponent<ShootTest>();
             rig.dartTarget = board;
             rig.shootTrans = Empty(dartGo.transform, "ShootTrans");

@@ -67,6 +67,9 @@ namespace Darts.Tests
         public void PauseResumesTheBattle()
         {
             PauseAfterOneThrow();
+            // The pop-up window takes the swipe: no dart is thrown under it.
+            Game.Run("swipe 540 300 540 1000 0.3", "wait 1");
+            Assert.True(Game.Printed("swipe: refused, PauseUIScene is open"));
             Game.Run("click PauseUIScene.Resume", "wait 1");
             Assert.False(Game.Battle.Paused);
             Assert.False(Game.IsOpen(Pause));
