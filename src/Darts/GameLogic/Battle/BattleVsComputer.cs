@@ -115,9 +115,9 @@ namespace RALTADEX.Darts.GameLogic.Battle
 		{
 			foreach (var dart in npcDartUsedList)
 			{
+				dart.ResetState();
 				// Scale is reset because a dart in flight is lerped from dartReadyScale, and a
 				// reused dart must not keep that value.
-				dart.ResetState();
 				dart.transform.localScale = Vector3.one;
 				dart.gameObject.SetActive(false);
 				npcDartList.Add(dart);
