@@ -113,7 +113,7 @@ public class ShootTest : MonoBehaviour
 
             rotAngleX += rotateSpeed * Time.fixedDeltaTime;
             rotAngleZ += spinSpeed * Time.fixedDeltaTime;
-            shootTransRot = Quaternion.Euler(rotAngleX, 0, rotAngleZ);
+            shootTransRot = Quaternion.Euler(rotAngleX, shootTransInitRot.eulerAngles.y, rotAngleZ);
 
             transform.position = shootTransPos + shootTransRot * Quaternion.Inverse(shootTransInitRot) * relativePos;
             transform.rotation = shootTransRot * relativeRot;
@@ -132,6 +132,7 @@ public class ShootTest : MonoBehaviour
     {
         CaculateVelocity();
 
+        timer = 0;
         shoot = true;
     }
 

@@ -6,6 +6,7 @@ using RALTADEX.Darts.GameLogic.Battle;
 using RALTADEX.Darts.GameLogic.Battle.Player;
 using RALTADEX.Darts.GameLogic.Core;
 using RALTADEX.Darts.GameLogic.UI;
+using UnityEngine;
 using Xunit;
 using UScene = UnityEngine.SceneManagement.SceneManager;
 
@@ -20,8 +21,11 @@ namespace Darts.Tests
         public void BattleLoadsBehindTheLoadingWindowAndTakesThrowsAfterTheOpening()
         {
             Game.Boot();
-            Game.Run("click MainUIScene.StartGame", "wait 1", "click LevelChooseUIScene.ChooseCountup", "wait 1", "click DifficultyChooseUIScene.ChooseEasy");
+            // A double tap: one scene and one battle.
+            Game.Run("click MainUIScene.StartGame", "wait 1", "click LevelChooseUIScene.ChooseCountup", "wait 1",
+                "click DifficultyChooseUIScene.ChooseEasy", "click DifficultyChooseUIScene.ChooseEasy");
             Assert.True(Game.WaitUntil(() => Game.Battle != null, 2f));
+            Assert.Single(Engine.FindAll<BattleBase>());
 
             BattleCountUp battle = Assert.IsType<BattleCountUp>(Game.Battle);
             Assert.NotNull(battle.GetComponent<GenerateBattleControl>());
@@ -35,6 +39,8 @@ namespace Darts.Tests
             Game.Run("wait 2");
             Game.ThrowAt(20, ETimesZone.Tripple);
             Assert.Equal("60", Game.Text("firstShotTxt"));
+            Game.Frame.ExitBattle();
+            Assert.Empty(Engine.FindAll<GenerateBattleControl>());
         }
 
         [Fact]
@@ -82,6 +88,7 @@ namespace Darts.Tests
         {
             Game.Boot();
             BattleBase battle = Game.StartBattle(GameFrame.EGameMode.CountUp);
+            float physicsStep = Time.fixedDeltaTime;
             // Paused and started over while the first dart, a treble 20, is still in the air.
             Game.Run("swipe 540 300 540 1000 0.3", "click GenerateBattleControl.OnPause", "wait 0.2", "click PauseUIScene.NewGame", "wait 1");
             Assert.Same(battle, Game.Battle);
@@ -93,6 +100,7 @@ namespace Darts.Tests
                 new[] { Game.Text("firstShotTxt"), Game.Text("secondShotTxt"), Game.Text("thirdShotTxt"), Game.Text("finalScoreTxt") });
             Assert.True(Game.WaitUntil(() => battle.CurPlayer == EPlayer.AI, 5f));
             Assert.Equal(3, Game.Log.Count(l => l.Contains("Shoot result")));
+            Assert.Equal(physicsStep, Time.fixedDeltaTime);
         }
 
         [Fact]

@@ -231,6 +231,7 @@ namespace Darts.Tests
             Assert.True(Game.WaitUntil(() => Game.IsOpen(UIManager.EUISceneEnum.ResultUIScene), 20f));
             Assert.Equal(180, Side("npc").CurrentScore);
             Assert.Equal(180, Side("player").CurrentScore);
+            Assert.Equal(new[] { "finalScoreTxt: 180", "finalScoreTxt: 180" }, Game.Screen().Where(l => l.StartsWith("finalScoreTxt")));
             Assert.True(Game.Battle.PlayerWin);
         }
 
@@ -271,6 +272,7 @@ namespace Darts.Tests
             Assert.Equal(new[] { "LevelChooseUIScene (interactable)" }, Windows());
             Game.Run("click LevelChooseUIScene.Back", "wait 1");
             Assert.Empty(Windows());
+            UIManager.Instance.CloseUIWindow(UIManager.EUISceneEnum.MainUIScene);
         }
 
         [Fact]

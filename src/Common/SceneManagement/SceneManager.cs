@@ -13,6 +13,7 @@ namespace RALTADEX.Common.SceneManagement {
 
         public string currentBattleScenePath { get; private set; }
         private Dictionary<string, Scene> loadedScenes = new Dictionary<string, Scene>();
+        private List<string> loadingScenes = new List<string>();
 
         public event System.Action<Scene, LoadSceneMode> onSceneLoaded;
 
@@ -26,14 +27,14 @@ namespace RALTADEX.Common.SceneManagement {
 
 
         /// <summary>
-        /// A path already in loadedScenes is skipped quietly, and the callback never fires. A path
-        /// is only added after its load completes, so two calls made before then both start a load.
+        /// A path already loaded or still loading is skipped quietly, and the callback never fires.
         /// </summary>
         public void LoadSceneAsync(string scenePath, System.Action<float> progressCallback, LoadSceneMode mode = LoadSceneMode.Additive)
         {
-            if (loadedScenes.ContainsKey(scenePath))
+            if (loadedScenes.ContainsKey(scenePath) || loadingScenes.Contains(scenePath))
                 return;
 
+            loadingScenes.Add(scenePath);
             StartCoroutine(StartLoadSceneAsync(scenePath, progressCallback, mode));
         }
 
@@ -100,8 +101,9 @@ namespace RALTADEX.Common.SceneManagement {
             while (!loadScene.isLoaded)
                 yield return null;
 
-            // Add throws if the path is already present, so duplicate loads must be blocked
-            // earlier.
+            // Add throws if the path is already present, so LoadSceneAsync blocks a path that is
+            // still loading.
+            loadingScenes.Remove(scenePath);
             loadedScenes.Add(scenePath, loadScene);
 
             if (onSceneLoaded != null)

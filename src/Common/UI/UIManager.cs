@@ -40,6 +40,7 @@ namespace RALTADEX.Common.UI
         /// </summary>
         private Dictionary<EUISceneEnum, string> uiSceneDict = new Dictionary<EUISceneEnum, string>();
         private List<UIWindow> loadedUIWindows = new List<UIWindow>();
+        private List<string> loadingUIScenes = new List<string>();
         /// <summary>
         /// The top of the stack is the full-cover window currently on screen. Windows below it have
         /// exited and wait to be reverted.
@@ -116,8 +117,24 @@ namespace RALTADEX.Common.UI
             }
             else
             {
+                loadingUIScenes.Add(sceneName);
                 SceneManager.LoadScene(sceneName, LoadSceneMode.Additive);
+                StartCoroutine(WaitUISceneLoaded(sceneName));
             }
+        }
+
+        /// <summary>
+        /// LoadScene finishes on a later frame; the window is registered and shown then.
+        /// </summary>
+        private IEnumerator WaitUISceneLoaded(string sceneName)
+        {
+            string shortedName = sceneName.Substring(sceneName.LastIndexOf('/') + 1);
+            while (!SceneManager.GetSceneByName(shortedName).isLoaded)
+            {
+                yield return null;
+            }
+            loadingUIScenes.Remove(sceneName);
+            OnUISceneLoaded(SceneManager.GetSceneByName(shortedName));
         }
 
         public IEnumerator LoadUISceneAsync(EUISceneEnum sceneEnum,Action<float> progressCallBack)
@@ -151,6 +168,7 @@ namespace RALTADEX.Common.UI
 
             // Additive mode keeps the scenes already open, so the UI loads over the game instead
             // of replacing it.
+            loadingUIScenes.Add(sceneName);
             AsyncOperation op = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
             while (!op.isDone)
             {
@@ -170,6 +188,7 @@ namespace RALTADEX.Common.UI
 
                 yield return null;
             }
+            loadingUIScenes.Remove(sceneName);
             OnUISceneLoaded(loadScene);
         }
 
@@ -294,7 +313,7 @@ namespace RALTADEX.Common.UI
                 {
                     // Only the top full-cover window closes. A full-cover window lower in the
                     // stack is left as it is.
-                    if (fullCoverWindows.Peek() == uiWin)
+                    if (fullCoverWindows.Count > 0 && fullCoverWindows.Peek() == uiWin)
                     {
                         fullCoverWindows.Pop();
 
@@ -370,9 +389,10 @@ namespace RALTADEX.Common.UI
             UIWindow uiWin = null;
             foreach (GameObject go in scene.GetRootGameObjects())
             {
-                uiWin = go.GetComponentInChildren<UIWindow>();
-                if (uiWin != null)
+                UIWindow foundWin = go.GetComponentInChildren<UIWindow>();
+                if (foundWin != null)
                 {
+                    uiWin = foundWin;
                     // Parenting to the manager moves the window out of the loaded scene, so the
                     // window survives the unload below.
                     uiWin.transform.SetParent(ManagerTransform);
@@ -454,11 +474,15 @@ namespace RALTADEX.Common.UI
         }
 
         /// <summary>
-        /// Returns true only after OnUISceneLoaded has registered the window, not while an async
-        /// load is still running.
+        /// Returns true once OnUISceneLoaded has registered the window, and while a load of it is
+        /// still running.
         /// </summary>
         private bool AlreadyLoadedUIScene(string sceneName)
         {
+            if (loadingUIScenes.Contains(sceneName))
+            {
+                return true;
+            }
             foreach (UIWindow uiWin in loadedUIWindows)
             {
                 if (uiWin.sceneName == sceneName)

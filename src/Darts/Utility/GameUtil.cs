@@ -75,11 +75,11 @@ namespace RALTADEX.Darts.Utility
                 scoreZone = EScoreZone.Score_Bullseye;
                 return true;
             }
-            // Singles are tried before doubles and trebles for each number, so 6 resolves to a
+            // Singles of every number are tried before any double or treble, so 6 resolves to a
             // single 6 rather than a double 3 or a treble 2.
-            for (int i = 1; i <= 20; ++i)
+            for (int k = 1; k <= 3; ++k)
             {
-                for (int k = 1; k <= 3; ++k)
+                for (int i = 1; i <= 20; ++i)
                 {
                     if (i * k == score)
                     {

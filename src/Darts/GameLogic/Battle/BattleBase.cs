@@ -242,7 +242,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
             float verticalOffset = Random.Range(verticalOffsetRange.x, verticalOffsetRange.y);
             Vector3 lookStartPos = currentDart.DartTrans.position + dartTarget.ShootForwardDirection
                 + horizonOffset * dartTarget.DartTrans.right * horizonSign
-                - dartTarget.ShootUpDirection * verticalOffset;
+                + dartTarget.ShootUpDirection * verticalOffset * verticalSign;
 
             horizonOffset = Random.Range(horizonOffsetRange.x, horizonOffsetRange.y);
             verticalOffset = Random.Range(verticalOffsetRange.x, verticalOffsetRange.y);

@@ -59,9 +59,11 @@ namespace RALTADEX.Darts.GameLogic.Battle
             scoreText.text = finalScore.ToString();
             character.CurrentScore += finalScore;
             
+            //Set Ui Score
+            commonBattleUI.SetScore(character.Character, curIndex, finalScore, character.CurrentScore);
 
             // The game ends only once the final round's turn is over, so the last dart's score
-            // decides the result before the UI is updated.
+            // is shown and decides the result.
             if (OneRoundOver(character) && curRound >= totalRound)
             {
                 // A tie counts as a player win because the comparison is >=.
@@ -70,9 +72,6 @@ namespace RALTADEX.Darts.GameLogic.Battle
             }
             else
             {
-                //Set Ui Score
-                commonBattleUI.SetScore(character.Character, curIndex, finalScore, character.CurrentScore);
-
                 ContinueToShoot(character);
             }
         }

@@ -248,7 +248,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
 				{
 					if (shootTarget)
 					{
-						shootHeightRadius = Random.Range(dartTarget.InnerCircleRadius, dartTarget.OutterCircleRadius - dartTarget.TargetDistanceThreshold);
+						shootHeightRadius = Random.Range(dartTarget.InnerCircleRadius + dartTarget.TargetDistanceThreshold, dartTarget.OutterCircleRadius - dartTarget.TargetDistanceThreshold);
 						UnityLog.Log(string.Format("Shoot single Bullseye, angleOffset:{0}, distance:{1}", heightOffset, shootHeightRadius));
 					}
 					else

@@ -112,6 +112,11 @@ namespace RALTADEX.Darts.GameLogic.Battle
 
 		public void ResetState()
 		{
+			// A dart stopped in flight never lands, so the step that Shoot lowered is restored here.
+			if (shoot)
+			{
+				Time.fixedDeltaTime = initFixedDeltaTime;
+			}
 			shoot = false;
 		}
 
@@ -130,8 +135,8 @@ namespace RALTADEX.Darts.GameLogic.Battle
 			rotAngleZ = DartTrans.rotation.eulerAngles.z;
 
 			initFixedDeltaTime = Time.fixedDeltaTime;
-			// This changes the global physics step, and FixedUpdate restores it only when the
-			// flight finishes.
+			// This changes the global physics step; FixedUpdate restores it when the flight
+			// finishes, or ResetState when the flight is stopped.
 			Time.fixedDeltaTime = fixedDeltaTime;
 
 			// A zero accumulateTime divides by zero here; speeds are in screen units per second.

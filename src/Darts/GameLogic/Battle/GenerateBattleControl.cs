@@ -141,6 +141,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
         {
             guideGo.SetActive(true);
             // The text fades between full and 0.3 alpha endlessly, and only HideGuide stops it.
+            guideText.color = new Color(guideText.color.r, guideText.color.g, guideText.color.b, 1f);
             textTweener = guideText.DOFade(.3f, 1f).SetLoops(-1, LoopType.Yoyo);
 
             finger.rectTransform.anchoredPosition = fingerInitPos;

@@ -178,7 +178,8 @@ namespace RALTADEX.Darts.GameLogic.Core
 
         /// <summary>
         /// The battle starts once its scene is in and the loading window is on top; the loading
-        /// window then hides but stays in UIManager's stack.
+        /// window then hides but stays in UIManager's stack. A second tap before then starts no
+        /// second battle.
         /// </summary>
         private IEnumerator StartBattleWhenLoaded()
         {
@@ -186,6 +187,10 @@ namespace RALTADEX.Darts.GameLogic.Core
                 || UIManager.Instance.CurFullWindow != UIManager.Instance.GetWindow(UIManager.EUISceneEnum.LoadingUIScene))
             {
                 yield return null;
+            }
+            if (CurrentBattle != null)
+            {
+                yield break;
             }
             CurrentBattle = battleControl.StartBattle();
             UIManager.Instance.HideCurrentFullCoverWindow();

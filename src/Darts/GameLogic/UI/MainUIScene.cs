@@ -108,6 +108,7 @@ namespace RALTADEX.Darts.GameLogic.UI
         {
             GameFrame.Instance.ShowMessage("reward " + GameFrame.Instance.gameConfiguration.watchVideoGold + " coins!");
             GameFrame.Instance.playerProfile.GainGold(GameFrame.Instance.gameConfiguration.watchVideoGold);
+            coinText.text = Util.FormatGold(GameFrame.Instance.playerProfile.Gold);
         }
 
         protected override IEnumerator EnterAnimation()
