@@ -389,10 +389,9 @@ namespace RALTADEX.Common.UI
             UIWindow uiWin = null;
             foreach (GameObject go in scene.GetRootGameObjects())
             {
-                UIWindow foundWin = go.GetComponentInChildren<UIWindow>();
-                if (foundWin != null)
+                uiWin = go.GetComponentInChildren<UIWindow>();
+                if (uiWin != null)
                 {
-                    uiWin = foundWin;
                     // Parenting to the manager moves the window out of the loaded scene, so the
                     // window survives the unload below.
                     uiWin.transform.SetParent(ManagerTransform);
@@ -406,6 +405,8 @@ namespace RALTADEX.Common.UI
                     uiWin.gameObject.SetActive(false);
                     loadedUIWindows.Add(uiWin);
                     sceneEnum = SceneNameToEnum(uiWin.sceneName);
+                    // One window a scene: roots after it would overwrite uiWin with null.
+                    break;
                 }
             }
             // Only the re-parented window remains. Everything else in the scene is unloaded.

@@ -59,19 +59,21 @@ namespace RALTADEX.Darts.GameLogic.Battle
             scoreText.text = finalScore.ToString();
             character.CurrentScore += finalScore;
             
-            //Set Ui Score
-            commonBattleUI.SetScore(character.Character, curIndex, finalScore, character.CurrentScore);
 
             // The game ends only once the final round's turn is over, so the last dart's score
             // is shown and decides the result.
             if (OneRoundOver(character) && curRound >= totalRound)
             {
+                commonBattleUI.SetScore(character.Character, curIndex, finalScore, character.CurrentScore);
                 // A tie counts as a player win because the comparison is >=.
                 PlayerWin = player.CurrentScore >= npc.CurrentScore;
                 PlayResultCinematic();
             }
             else
             {
+                //Set Ui Score
+                commonBattleUI.SetScore(character.Character, curIndex, finalScore, character.CurrentScore);
+
                 ContinueToShoot(character);
             }
         }
