@@ -11,6 +11,7 @@ using RALTADEX.Darts.GameLogic.Core;
 using RALTADEX.Darts.GameLogic.UI;
 using UnityEngine.SceneManagement;
 using RALTADEX.Common.Signal;
+using RALTADEX.Darts.Common;
 using RALTADEX.Darts.GameLogic.Battle.Player;
 using System.Collections.Generic;
 
@@ -156,7 +157,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
             // Hash of the result state that marks the end of the finale. PlayWinCinematic waits
             // until the result animator reaches this state, so renaming the state stalls that
             // coroutine forever.
-            resultFinalNameHash = Animator.StringToHash("CameraWalking");
+            resultFinalNameHash = Animator.StringToHash(GameConstDefine.RESULT_ANIMATOR_CAMERA_WALKING);
             // Stored so ResetCamPerspective can undo the Dart and UIScore layers that the round
             // fly-by adds to the mask.
             camPerspecInitLayerMask = cameraPerspec.cullingMask;
@@ -267,7 +268,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
             cameraPerspec.transform.localPosition = new Vector3(0f, 0f, -startDist);
             // The Dart and UIScore layers are added only for the fly-by, so the perspective camera
             // shows the darts and the popups. The original mask is restored afterwards.
-            cameraPerspec.cullingMask |= 1 << LayerMask.NameToLayer("Dart") | 1 << LayerMask.NameToLayer("UIScore");
+            cameraPerspec.cullingMask |= 1 << LayerMask.NameToLayer(GameConstDefine.DART_LAYER_NAME) | 1 << LayerMask.NameToLayer(GameConstDefine.DART_UISCORE_LAYER_NAME);
 
             Ease rotateType = gameConfiguration.camRotateEaseType;
             float duration = gameConfiguration.camRotateDuration;
@@ -361,7 +362,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
             resultAnimator.SetBool("play", false);
             // A cross-fade of 0 seconds jumps straight to InitState, so a retry does not blend
             // from the finale.
-            resultAnimator.CrossFade("InitState", 0f);
+            resultAnimator.CrossFade(GameConstDefine.RESULT_ANIMATOR_INIT_STATE, 0f);
             scoreCanvas.renderMode = RenderMode.ScreenSpaceCamera;
             scoreCanvas.worldCamera = cameraOrtho;
             cameraPerspec.enabled = false;
@@ -483,7 +484,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
                 dartScPos.y = touch.Position.y;
                 // Fixed depth of 0.9 from the ortho camera keeps the held dart on one plane in
                 // front of the board.
-                dartScPos.z = 0.9f;
+                dartScPos.z = GameConstDefine.DART_TO_CAMERA_DISTANCE;
                 dartWorldPos = cameraOrtho.ScreenToWorldPoint(dartScPos);
                 currentDart.MatchScreenWorldPos(dartWorldPos);
                 currentDart.DartTrans.rotation = Quaternion.Euler(gameConfiguration.dartReadyRotation);
@@ -510,7 +511,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
             {
                 dartScPos.x = touch.Position.x;
                 dartScPos.y = touch.Position.y;
-                dartScPos.z = 0.9f;
+                dartScPos.z = GameConstDefine.DART_TO_CAMERA_DISTANCE;
                 dartWorldPos = cameraOrtho.ScreenToWorldPoint(dartScPos);
                 currentDart.MatchScreenWorldPos(dartWorldPos);
 
@@ -546,7 +547,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
                             {
                                 ResetAccumulation();
                             }
-                            else if (touch.DeltaPosition.y > lastDeltaY || Mathf.Abs(touch.DeltaPosition.y - lastDeltaY) < 20f)
+                            else if (touch.DeltaPosition.y > lastDeltaY || Mathf.Abs(touch.DeltaPosition.y - lastDeltaY) < GameConstDefine.TOUCH_DELTA_Y_THRESHOLD)
                             {
                                 verticalAccumulateTime += Time.deltaTime;
                             }
@@ -556,7 +557,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
                             stayTime += Time.deltaTime;
                             // Pausing under 0.2 s mid-swipe still counts as swiping. A longer stop
                             // starts the swipe over.
-                            if (stayTime < 0.2f)
+                            if (stayTime < GameConstDefine.TOUCH_ALLOW_STAY_DURATION)
                             {
                                 verticalAccumulateTime += Time.deltaTime;
                             }
@@ -588,7 +589,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
             if (start && ready && canShoot)
             {
                 swipeVerticalDist = touch.Position.y - startAccumulatePosY;
-                if (touch.Phase == TouchPhase.Ended && (verticalAccumulateTime > 0.25f || swipeVerticalDist > 60f))
+                if (touch.Phase == TouchPhase.Ended && (verticalAccumulateTime > GameConstDefine.MIN_ACCUMULATE_TIME_TO_SHOOT || swipeVerticalDist > GameConstDefine.SWIPE_Y_DISTANCE_TO_SHOOT))
                 {
                     ShootParameters shootParam = new ShootParameters();
                     shootParam.accumulateTime = verticalAccumulateTime;

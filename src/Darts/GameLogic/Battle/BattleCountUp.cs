@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
 using RALTADEX.Darts.GameLogic.Battle.Player;
+using RALTADEX.Darts.Common;
 
 namespace RALTADEX.Darts.GameLogic.Battle
 {
@@ -42,7 +43,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
             commonBattleUI.playerScoreControl.NewRoundScore(0);
             commonBattleUI.npcScoreControl.NewRoundScore(0);
 
-            totalRound = 8;
+            totalRound = GameConstDefine.COUNTUP_ROUND_NUM;
             curRound = 1;
         }
         protected override void AfterStartAnimation()

@@ -101,7 +101,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
             ELockSign enemyLockSign = ELockSign.Locked;
             if (shootResult.zone == ETargetZone.DoubleBull || shootResult.zone==ETargetZone.SingleBull)
             {
-                lockScore = 25;
+                lockScore = (int)ECricketScore.Score_Bullseye;
                 times = shootResult.zone == ETargetZone.DoubleBull?2:1;
                 lockSign = character.Character == EPlayer.Player? playerScoreLockSignDict[lockScore]:npcScoreLockSignDict[lockScore];
                 enemyLockSign = character.Character == EPlayer.Player ? npcScoreLockSignDict[lockScore] : playerScoreLockSignDict[lockScore];
@@ -358,7 +358,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
             {
                 if (shootResult.zone == ETargetZone.DoubleBull || shootResult.zone == ETargetZone.SingleBull)
                 {
-                    lockScore = 25;
+                    lockScore = (int)ECricketScore.Score_Bullseye;
                 }
                 else
                 {

@@ -17,7 +17,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
 		[HideInInspector] public bool shoot;
 		public Transform centerTrans;
 		public float spinSpeed = 360;
-		public float fixedDeltaTime = 0.001f;
+		public float fixedDeltaTime = GameConstDefine.SHOOT_FIXED_DELTA_TIME;
 
 		private float initFixedDeltaTime;
 		private float timer;
@@ -244,7 +244,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
 			float shootDisOffset = Util.GetDirectionDistance(target.DartTrans.position, camOrtho.transform.position, target.ShootForwardDirection);
 			// The NPC dart is placed at a fixed 0.9 units in front of the camera along the shot
 			// direction, so its arc starts from the same distance each time.
-			shootDisOffset -= 0.9f;
+			shootDisOffset -= GameConstDefine.DART_TO_CAMERA_DISTANCE;
 			var shootPos = shootDestination - target.ShootForwardDirection * shootDisOffset;
 
 			DartTrans.position = shootPos;
