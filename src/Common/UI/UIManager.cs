@@ -241,8 +241,8 @@ namespace RALTADEX.Common.UI
                                 // NextFullWindow is set before the current window exits, so its
                                 // exit hooks can read which window follows.
                                 NextFullWindow = uiWin;
-                                UIWindow currentFreeWin = fullCoverWindows.Peek();
-                                currentFreeWin.ExitUIWindow();
+                                UIWindow currentFullWin = fullCoverWindows.Peek();
+                                currentFullWin.ExitUIWindow();
 
                                 LastFullWindow = CurFullWindow;
                                 CurFullWindow = uiWin;
@@ -256,8 +256,8 @@ namespace RALTADEX.Common.UI
                             if (fullCoverWindows.Count > 0)
                             {
                                 NextFullWindow = uiWin;
-                                UIWindow currentFreeWin = fullCoverWindows.Peek();
-                                currentFreeWin.ExitUIWindow();
+                                UIWindow currentFullWin = fullCoverWindows.Peek();
+                                currentFullWin.ExitUIWindow();
                             }
 
                             LastFullWindow = CurFullWindow;

@@ -57,8 +57,8 @@ namespace RALTADEX.Darts.GameLogic.Battle
             // difficulty never shows a hint.
             if (CurPlayer == EPlayer.Player && player.CurrentScore <= 170 && Difficulty != EDifficulty.Hard)
             {
-                var explode = SetCharacterRemainScore(player);
-                if (explode)
+                var hasCheckout = SetCharacterRemainScore(player);
+                if (hasCheckout)
                 {
                     // This runs at the start of the player's turn, so the hint is always for the
                     // first dart, slot 0.
@@ -137,8 +137,8 @@ namespace RALTADEX.Darts.GameLogic.Battle
                 if (character.Character == EPlayer.Player && player.CurShootIndex <= 2 && Difficulty != EDifficulty.Hard)
                 {
                     UnityLog.Log("Try to find solution");
-                    var explode = SetCharacterRemainScore(player);
-                    if (explode)
+                    var hasCheckout = SetCharacterRemainScore(player);
+                    if (hasCheckout)
                     {
                         UnityLog.Log("Found solution");
                         highlightControl.HighlightZone(playerRemainZone[player.CurShootIndex], dartTarget);
@@ -204,10 +204,10 @@ namespace RALTADEX.Darts.GameLogic.Battle
                 {
                     // Only the first one-dart match is ever used. A checkout score is hit by at
                     // most one double anyway.
-                    AvailableZone aza = new AvailableZone(shootIndex, shootIndex);
-                    aza.remainZones[shootIndex].scoreZone = (EScoreZone)q;
-                    aza.remainZones[shootIndex].timesZone = ETimesZone.Double;
-                    oneShotZones.Add(aza);
+                    AvailableZone route = new AvailableZone(shootIndex, shootIndex);
+                    route.remainZones[shootIndex].scoreZone = (EScoreZone)q;
+                    route.remainZones[shootIndex].timesZone = ETimesZone.Double;
+                    oneShotZones.Add(route);
                 }
             }
 
@@ -239,13 +239,13 @@ namespace RALTADEX.Darts.GameLogic.Battle
                             // next. Example: 50 left, D20 leaves 10, so S10 then D20.
                             if (finalScoreTmp == next)
                             {
-                                AvailableZone aza = new AvailableZone(shootIndex, shootIndex + 1);
-                                aza.remainZones[shootIndex].scoreZone = (EScoreZone)t;
-                                aza.remainZones[shootIndex].timesZone = (ETimesZone)i;
-                                aza.remainZones[shootIndex + 1].scoreZone = (EScoreZone)q;
-                                aza.remainZones[shootIndex + 1].timesZone = ETimesZone.Double;
+                                AvailableZone route = new AvailableZone(shootIndex, shootIndex + 1);
+                                route.remainZones[shootIndex].scoreZone = (EScoreZone)t;
+                                route.remainZones[shootIndex].timesZone = (ETimesZone)i;
+                                route.remainZones[shootIndex + 1].scoreZone = (EScoreZone)q;
+                                route.remainZones[shootIndex + 1].timesZone = ETimesZone.Double;
 
-                                twoShotZones.Add(aza);
+                                twoShotZones.Add(route);
                             }
                             else if (finalScoreTmp < next)
                             {
@@ -269,14 +269,14 @@ namespace RALTADEX.Darts.GameLogic.Battle
                                                 // t*i, then double q. Example: 100 left, with D20
                                                 // last and T20 second, leaves 0; with D20 last, S20
                                                 // second and S20... any f*j == next1 matches.
-                                                AvailableZone aza = new AvailableZone(shootIndex, shootIndex + 2);
-                                                aza.remainZones[shootIndex].scoreZone = (EScoreZone)f;
-                                                aza.remainZones[shootIndex].timesZone = (ETimesZone)j;
-                                                aza.remainZones[shootIndex + 1].scoreZone = (EScoreZone)t;
-                                                aza.remainZones[shootIndex + 1].timesZone = (ETimesZone)i;
-                                                aza.remainZones[shootIndex + 2].scoreZone = (EScoreZone)q;
-                                                aza.remainZones[shootIndex + 2].timesZone = ETimesZone.Double;
-                                                threeShotZones.Add(aza);
+                                                AvailableZone route = new AvailableZone(shootIndex, shootIndex + 2);
+                                                route.remainZones[shootIndex].scoreZone = (EScoreZone)f;
+                                                route.remainZones[shootIndex].timesZone = (ETimesZone)j;
+                                                route.remainZones[shootIndex + 1].scoreZone = (EScoreZone)t;
+                                                route.remainZones[shootIndex + 1].timesZone = (ETimesZone)i;
+                                                route.remainZones[shootIndex + 2].scoreZone = (EScoreZone)q;
+                                                route.remainZones[shootIndex + 2].timesZone = ETimesZone.Double;
+                                                threeShotZones.Add(route);
                                             }
                                         }
                                     }
@@ -291,16 +291,16 @@ namespace RALTADEX.Darts.GameLogic.Battle
             // random among all matches, so the hint can vary between turns for the same score.
             if (oneShotZones.Count > 0)
             {
-                AvailableZone aza = oneShotZones[0];
+                AvailableZone route = oneShotZones[0];
                 if (character.Character == EPlayer.Player)
                 {
-                    playerRemainZone[shootIndex].scoreZone = aza.remainZones[aza.CurIndex].scoreZone;
-                    playerRemainZone[shootIndex].timesZone = aza.remainZones[aza.CurIndex].timesZone;
+                    playerRemainZone[shootIndex].scoreZone = route.remainZones[route.CurIndex].scoreZone;
+                    playerRemainZone[shootIndex].timesZone = route.remainZones[route.CurIndex].timesZone;
                 }
                 else
                 {
-                    npcRemainZone[shootIndex].scoreZone = aza.remainZones[aza.CurIndex].scoreZone;
-                    npcRemainZone[shootIndex].timesZone = aza.remainZones[aza.CurIndex].timesZone;
+                    npcRemainZone[shootIndex].scoreZone = route.remainZones[route.CurIndex].scoreZone;
+                    npcRemainZone[shootIndex].timesZone = route.remainZones[route.CurIndex].timesZone;
                 }
                 return true;
             }
@@ -308,49 +308,49 @@ namespace RALTADEX.Darts.GameLogic.Battle
             {
                 // The same route can be collected several times through different loop paths,
                 // which weights the random pick toward those routes.
-                AvailableZone aza = twoShotZones[UnityEngine.Random.Range(0, twoShotZones.Count)];
+                AvailableZone route = twoShotZones[UnityEngine.Random.Range(0, twoShotZones.Count)];
                 if (character.Character == EPlayer.Player)
                 {
-                    playerRemainZone[shootIndex].scoreZone = aza.remainZones[aza.CurIndex].scoreZone;
-                    playerRemainZone[shootIndex].timesZone = aza.remainZones[aza.CurIndex].timesZone;
+                    playerRemainZone[shootIndex].scoreZone = route.remainZones[route.CurIndex].scoreZone;
+                    playerRemainZone[shootIndex].timesZone = route.remainZones[route.CurIndex].timesZone;
 
-                    playerRemainZone[shootIndex + 1].scoreZone = aza.remainZones[aza.CurIndex + 1].scoreZone;
-                    playerRemainZone[shootIndex + 1].timesZone = aza.remainZones[aza.CurIndex + 1].timesZone;
+                    playerRemainZone[shootIndex + 1].scoreZone = route.remainZones[route.CurIndex + 1].scoreZone;
+                    playerRemainZone[shootIndex + 1].timesZone = route.remainZones[route.CurIndex + 1].timesZone;
                 }
                 else
                 {
-                    npcRemainZone[shootIndex].scoreZone = aza.remainZones[aza.CurIndex].scoreZone;
-                    npcRemainZone[shootIndex].timesZone = aza.remainZones[aza.CurIndex].timesZone;
+                    npcRemainZone[shootIndex].scoreZone = route.remainZones[route.CurIndex].scoreZone;
+                    npcRemainZone[shootIndex].timesZone = route.remainZones[route.CurIndex].timesZone;
 
-                    npcRemainZone[shootIndex + 1].scoreZone = aza.remainZones[aza.CurIndex + 1].scoreZone;
-                    npcRemainZone[shootIndex + 1].timesZone = aza.remainZones[aza.CurIndex + 1].timesZone;
+                    npcRemainZone[shootIndex + 1].scoreZone = route.remainZones[route.CurIndex + 1].scoreZone;
+                    npcRemainZone[shootIndex + 1].timesZone = route.remainZones[route.CurIndex + 1].timesZone;
                 }
                 return true;
             }
             else if (threeShotZones.Count > 0)
             {
-                AvailableZone aza = threeShotZones[UnityEngine.Random.Range(0, threeShotZones.Count)];
+                AvailableZone route = threeShotZones[UnityEngine.Random.Range(0, threeShotZones.Count)];
                 if (character.Character == EPlayer.Player)
                 {
-                    playerRemainZone[shootIndex].scoreZone = aza.remainZones[aza.CurIndex].scoreZone;
-                    playerRemainZone[shootIndex].timesZone = aza.remainZones[aza.CurIndex].timesZone;
+                    playerRemainZone[shootIndex].scoreZone = route.remainZones[route.CurIndex].scoreZone;
+                    playerRemainZone[shootIndex].timesZone = route.remainZones[route.CurIndex].timesZone;
 
-                    playerRemainZone[shootIndex + 1].scoreZone = aza.remainZones[aza.CurIndex + 1].scoreZone;
-                    playerRemainZone[shootIndex + 1].timesZone = aza.remainZones[aza.CurIndex + 1].timesZone;
+                    playerRemainZone[shootIndex + 1].scoreZone = route.remainZones[route.CurIndex + 1].scoreZone;
+                    playerRemainZone[shootIndex + 1].timesZone = route.remainZones[route.CurIndex + 1].timesZone;
 
-                    playerRemainZone[shootIndex + 2].scoreZone = aza.remainZones[aza.CurIndex + 2].scoreZone;
-                    playerRemainZone[shootIndex + 2].timesZone = aza.remainZones[aza.CurIndex + 2].timesZone;
+                    playerRemainZone[shootIndex + 2].scoreZone = route.remainZones[route.CurIndex + 2].scoreZone;
+                    playerRemainZone[shootIndex + 2].timesZone = route.remainZones[route.CurIndex + 2].timesZone;
                 }
                 else
                 {
-                    npcRemainZone[shootIndex].scoreZone = aza.remainZones[aza.CurIndex].scoreZone;
-                    npcRemainZone[shootIndex].timesZone = aza.remainZones[aza.CurIndex].timesZone;
+                    npcRemainZone[shootIndex].scoreZone = route.remainZones[route.CurIndex].scoreZone;
+                    npcRemainZone[shootIndex].timesZone = route.remainZones[route.CurIndex].timesZone;
 
-                    npcRemainZone[shootIndex + 1].scoreZone = aza.remainZones[aza.CurIndex + 1].scoreZone;
-                    npcRemainZone[shootIndex + 1].timesZone = aza.remainZones[aza.CurIndex + 1].timesZone;
+                    npcRemainZone[shootIndex + 1].scoreZone = route.remainZones[route.CurIndex + 1].scoreZone;
+                    npcRemainZone[shootIndex + 1].timesZone = route.remainZones[route.CurIndex + 1].timesZone;
 
-                    npcRemainZone[shootIndex + 2].scoreZone = aza.remainZones[aza.CurIndex + 2].scoreZone;
-                    npcRemainZone[shootIndex + 2].timesZone = aza.remainZones[aza.CurIndex + 2].timesZone;
+                    npcRemainZone[shootIndex + 2].scoreZone = route.remainZones[route.CurIndex + 2].scoreZone;
+                    npcRemainZone[shootIndex + 2].timesZone = route.remainZones[route.CurIndex + 2].timesZone;
                 }
                 return true;
             }
@@ -420,8 +420,8 @@ namespace RALTADEX.Darts.GameLogic.Battle
                                 // A miss is placed just outside the inner bull, by a distance from
                                 // the threshold (full accuracy) up to TargetMissRadius (zero
                                 // accuracy). Example: at 40% accuracy it uses 60% of the way.
-                                var expandMultiplier1 = Mathf.Lerp(dartTarget.TargetDistanceThreshold, dartTarget.TargetMissRadius, 1 - roundAccuracy / 100);
-                                curRadius = dartTarget.InnerCircleRadius + expandMultiplier1;
+                                var expandMultiplier = Mathf.Lerp(dartTarget.TargetDistanceThreshold, dartTarget.TargetMissRadius, 1 - roundAccuracy / 100);
+                                curRadius = dartTarget.InnerCircleRadius + expandMultiplier;
                                 destination = dartTarget.DartTrans.position +
                                              Quaternion.AngleAxis(curAngle, dartTarget.DartTrans.forward) * dartTarget.ShootUpDirection * curRadius;
                             }
@@ -442,8 +442,8 @@ namespace RALTADEX.Darts.GameLogic.Battle
                             {
                                 //miss 25
                                 UnityLog.Log("Find single bullseye, miss shoot singleBulls bullseye");
-                                var expandMultiplier2 = Mathf.Lerp(dartTarget.TargetDistanceThreshold, dartTarget.TargetMissRadius, 1 - roundAccuracy / 100);
-                                curRadius = dartTarget.OutterCircleRadius + expandMultiplier2;
+                                var expandMultiplier = Mathf.Lerp(dartTarget.TargetDistanceThreshold, dartTarget.TargetMissRadius, 1 - roundAccuracy / 100);
+                                curRadius = dartTarget.OutterCircleRadius + expandMultiplier;
                                 destination = dartTarget.DartTrans.position + Quaternion.AngleAxis(curAngle,
                                     dartTarget.DartTrans.forward) * dartTarget.ShootUpDirection *
                                               curRadius;

@@ -84,19 +84,19 @@ namespace RALTADEX.Darts.GameLogic.Battle
             //Hide the highlight
             highlightControl.HideHightlight();
 
-            bool shootKill = false;
+            bool onBullStage = false;
             // The raw segment number is used, not the value after the multiplier, so a double or
             // treble of the right number still counts as a hit.
-            int damage = shootResult.score;
+            int hitNumber = shootResult.score;
             int curIndex = character.CurShootIndex;
             // Read before RecordShootResult, which may advance the shot counter; it decides below
             // whether the next hint is shown.
             var shootFinish = character.IsFinalShot();
 
-            character.RecordShootResult(damage);
+            character.RecordShootResult(hitNumber);
 
-            shootKill = character.CurrentScore == 25;
-            if (shootKill)
+            onBullStage = character.CurrentScore == 25;
+            if (onBullStage)
             {
                 // At the bull stage either bull ring wins.
                 if (shootResult.zone == ETargetZone.DoubleBull || shootResult.zone == ETargetZone.SingleBull)
@@ -113,10 +113,10 @@ namespace RALTADEX.Darts.GameLogic.Battle
             }
             else
             {
-                if (damage == character.CurrentScore)
+                if (hitNumber == character.CurrentScore)
                 {
                     // After 20 the target jumps to 25 (the bull) instead of 21.
-                    if (damage == 20)
+                    if (hitNumber == 20)
                     {
                         character.CurrentScore = 25;
                         scoreText.text = "Hit";
@@ -148,11 +148,11 @@ namespace RALTADEX.Darts.GameLogic.Battle
             // The bull stage is shown as text instead of the number 25.
             if (character.CurrentScore == 25)
             {
-                commonBattleUI.SetText(character.Character, curIndex, damage, "BULL");
+                commonBattleUI.SetText(character.Character, curIndex, hitNumber, "BULL");
             }
             else
             {
-                commonBattleUI.SetScore(character.Character, curIndex, damage, character.CurrentScore);
+                commonBattleUI.SetScore(character.Character, curIndex, hitNumber, character.CurrentScore);
             }
         }
 

@@ -348,9 +348,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
             highlightControl.HideHightlight();
 
             int lockScore;
-            // The ternary chooses the character itself, not the rival, and the points are added to
-            // that side's CurrentScore.
-            CharacterBase enemy = character.Character == EPlayer.Player ? player : npc;
+            CharacterBase shooter = character.Character == EPlayer.Player ? player : npc;
             bool shootValid = ValidShoot(shootResult);
 
             //Score
@@ -371,7 +369,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
                 int finalScore = SetZoneStatus(character, shootResult);
 
                 scoreText.text = finalScore.ToString();
-                enemy.CurrentScore += finalScore;
+                shooter.CurrentScore += finalScore;
 
                 ELockSign currentLockSign = character.Character == EPlayer.Player ? playerScoreLockSignDict[lockScore] : npcScoreLockSignDict[lockScore];
                 cricketBattleUI.SetCharacterLockSign(character,
@@ -531,35 +529,35 @@ namespace RALTADEX.Darts.GameLogic.Battle
                 RALTADEX.Common.UnityLog.LogError("Cannot find suitable target zones for Cricket ai");
             }
 
-            //1 remove zones that both of the players have been unlocked
-            List<TargetZone> aliveList = new List<TargetZone>();
-            List<TargetZone> deadList = new List<TargetZone>();
+            // Remove zones that both of the players have been unlocked
+            List<TargetZone> worthlessZones = new List<TargetZone>();
+            List<TargetZone> targetableZones = new List<TargetZone>();
             foreach (TargetZone zone in list)
             {
-                // aliveList collects zones outside cricket or closed by both sides, where hits are
-                // worthless. The AI then picks only from the rest.
+                // Zones outside cricket or closed by both sides are worthless to hit. The AI then
+                // picks only from the rest.
                 if (!playerScoreLockSignDict.ContainsKey((int)zone.scoreZone)
                     || (IsPlayerUnlockZone((int)zone.scoreZone) && IsNpcUnlockZone((int)zone.scoreZone))
                     )
                 {
-                    aliveList.Add(zone);
+                    worthlessZones.Add(zone);
                     continue;
                 }
             }
 
             foreach(TargetZone zone in list)
             {
-                if (!aliveList.Contains(zone))
-                    deadList.Add(zone);
+                if (!worthlessZones.Contains(zone))
+                    targetableZones.Add(zone);
             }
 
-            // deadList holds the zones still worth aiming at. If it is empty, Random.Range(0, 0)
-            // returns 0 and the indexer throws.
-            TargetZone zoneAfterChoose = deadList[UnityEngine.Random.Range(0, deadList.Count)];
-            aliveList.Clear();
-            deadList.Clear();
-            aliveList = null;
-            deadList = null;
+            // If no zone is still worth aiming at, Random.Range(0, 0) returns 0 and the indexer
+            // throws.
+            TargetZone zoneAfterChoose = targetableZones[UnityEngine.Random.Range(0, targetableZones.Count)];
+            worthlessZones.Clear();
+            targetableZones.Clear();
+            worthlessZones = null;
+            targetableZones = null;
 
             return ShootTargetZone(zoneAfterChoose, doShoot, accuracy);
         }

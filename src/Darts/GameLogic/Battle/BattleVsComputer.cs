@@ -249,7 +249,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
 					if (shootTarget)
 					{
 						shootHeightRadius = Random.Range(dartTarget.InnerCircleRadius + dartTarget.TargetDistanceThreshold, dartTarget.OutterCircleRadius - dartTarget.TargetDistanceThreshold);
-						UnityLog.Log(string.Format("Shoot single Bullseye, angleOffset:{0}, distance:{1}", heightOffset, shootHeightRadius));
+						UnityLog.Log(string.Format("Shoot single Bullseye, angleOffset:{0}, distance:{1}", angleOffset, shootHeightRadius));
 					}
 					else
 					{
@@ -265,7 +265,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
 					if (shootTarget)
 					{	
 						shootHeightRadius = Random.Range(0, dartTarget.InnerCircleRadius - dartTarget.TargetDistanceThreshold);
-						UnityLog.Log(string.Format("Shoot Bullseye, angleOffset:{0}, distance:{1}", heightOffset, shootHeightRadius));
+						UnityLog.Log(string.Format("Shoot Bullseye, angleOffset:{0}, distance:{1}", angleOffset, shootHeightRadius));
 					}
 					else
 					{
@@ -300,20 +300,20 @@ namespace RALTADEX.Darts.GameLogic.Battle
 							shootHeightRadius = Random.Range(dartTarget.TrippleZoneOutterRaidus + dartTarget.TargetDistanceThreshold,
 							                                  dartTarget.DoubleZoneInnerRadius - dartTarget.TargetDistanceThreshold);
 						}
-						UnityLog.Log(string.Format("Shoot single scoreZone {0}, angleOffset:{1}, distance:{2}", targetZone.ToString(), heightOffset, shootHeightRadius));
+						UnityLog.Log(string.Format("Shoot single scoreZone {0}, angleOffset:{1}, distance:{2}", targetZone.ToString(), angleOffset, shootHeightRadius));
 
 					}
 					else
 					{
-						heightOffset = Mathf.Lerp(gameConfiguration.missAngleRange.x,
+						angleOffset = Mathf.Lerp(gameConfiguration.missAngleRange.x,
 						                          gameConfiguration.missAngleRange.y,
 						                          1 - accuracy/100f);
 						// A sector is ±9 degrees wide, so an offset of 9 plus the miss amount
 						// lands in a neighbouring sector, to the left or right at random.
-						shootAngle += Random.Range(0f, 100f) < 50f ? 9f + heightOffset : -9f - heightOffset;
+						shootAngle += Random.Range(0f, 100f) < 50f ? 9f + angleOffset : -9f - angleOffset;
 						shootHeightRadius = Random.Range(dartTarget.OutterCircleRadius + dartTarget.TargetDistanceThreshold, 
 						                                 dartTarget.DoubleZoneOutterRadius - dartTarget.TargetDistanceThreshold);
-						UnityLog.Log(string.Format("Miss Shoot single scoreZone {0}, angleOffset:{1}, distance:{2}", targetZone.ToString(), heightOffset, shootHeightRadius));
+						UnityLog.Log(string.Format("Miss Shoot single scoreZone {0}, angleOffset:{1}, distance:{2}", targetZone.ToString(), angleOffset, shootHeightRadius));
 					}
 				}
 				else if (targetZone.timesZone == ETimesZone.Double)
@@ -324,7 +324,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
 						shootHeightRadius = Random.Range(dartTarget.DoubleZoneInnerRadius + dartTarget.TargetDistanceThreshold, 
 						                                 dartTarget.DoubleZoneOutterRadius - dartTarget.TargetDistanceThreshold);
 
-						UnityLog.Log(string.Format("Shoot double scoreZone {0}, angleOffset:{1}, distance:{2}", targetZone.ToString(), heightOffset, shootHeightRadius));
+						UnityLog.Log(string.Format("Shoot double scoreZone {0}, angleOffset:{1}, distance:{2}", targetZone.ToString(), angleOffset, shootHeightRadius));
 
 					}
 					else
@@ -380,9 +380,9 @@ namespace RALTADEX.Darts.GameLogic.Battle
 					}
 					else
 					{
-						heightOffset = Mathf.LerpAngle(gameConfiguration.missAngleRange.x, 
+						angleOffset = Mathf.LerpAngle(gameConfiguration.missAngleRange.x, 
 						                                 gameConfiguration.missAngleRange.y, 1 - accuracy/100f);
-						shootAngle += Random.Range(0f, 100f) < 50f ? 9f + heightOffset : -9f - heightOffset;
+						shootAngle += Random.Range(0f, 100f) < 50f ? 9f + angleOffset : -9f - angleOffset;
 					}
 				}
 			}

@@ -288,18 +288,18 @@ namespace RALTADEX.Darts.GameLogic.Battle
 			swipeSpeedY = Mathf.Clamp(swipeSpeedY, gameConfiguration.swipeSpeedYMin, gameConfiguration.swipeSpeedYMax);
 			var ratio = (swipeSpeedY - gameConfiguration.swipeSpeedYMin) / (gameConfiguration.swipeSpeedYMax - gameConfiguration.swipeSpeedYMin);
 
-			var position = GameFrame.Instance.EvaluateHeight(ratio);
-			UnityLog.Log("Clamp swipe speed y: " + swipeSpeedY + " ratio: " + ratio + " shootHeight: " + position);
-			return position;
+			var height = GameFrame.Instance.EvaluateHeight(ratio);
+			UnityLog.Log("Clamp swipe speed y: " + swipeSpeedY + " ratio: " + ratio + " shootHeight: " + height);
+			return height;
 		}
 
 		float GetHeightOffset(float swipeDistanceY)
 		{
 			swipeDistanceY = Mathf.Clamp(swipeDistanceY, 0, Screen.height);
 			var ratio = swipeDistanceY / (float)(Screen.height);
-			var position = GameFrame.Instance.EvaluateHeightOffset(ratio);
-			UnityLog.Log("Clamp swipe distance y: " + swipeDistanceY + " ratio: " + ratio + " heightOffset: " + position);
-			return position;
+			var offset = GameFrame.Instance.EvaluateHeightOffset(ratio);
+			UnityLog.Log("Clamp swipe distance y: " + swipeDistanceY + " ratio: " + ratio + " heightOffset: " + offset);
+			return offset;
 		}
 
 		/// <summary>
