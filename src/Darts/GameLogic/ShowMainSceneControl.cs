@@ -6,7 +6,7 @@ namespace RALTADEX.Darts.GameLogic
     public class ShowMainSceneControl : MonoBehaviour
     {
         Animator anim;
-        AnimationClip[] showClips;
+        AnimationClip[] allClips;
         AnimatorStateInfo asi;
         List<AnimationClip> clipList = new List<AnimationClip>();
         List<AnimationClip> showClipList = new List<AnimationClip>();
@@ -18,13 +18,13 @@ namespace RALTADEX.Darts.GameLogic
         void Awake()
         {
             anim = GetComponent<Animator>();
-            showClips = anim.runtimeAnimatorController.animationClips;
-            for(int i = 0; i < showClips.Length; i++)
+            allClips = anim.runtimeAnimatorController.animationClips;
+            for(int i = 0; i < allClips.Length; i++)
             {
-                if(showClips[i].name.Contains("Show"))
+                if(allClips[i].name.Contains("Show"))
                 {
-                    clipList.Add(showClips[i]);
-                    showClipList.Add(showClips[i]);
+                    clipList.Add(allClips[i]);
+                    showClipList.Add(allClips[i]);
                 }
             }
         }

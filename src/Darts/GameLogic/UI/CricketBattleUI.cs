@@ -91,11 +91,11 @@ namespace RALTADEX.Darts.GameLogic.UI
         }
 
         public void ResetAllLockSign() {
-            foreach (var i in playerLockControl) {
-                i.ResetState();
+            foreach (var lockControl in playerLockControl) {
+                lockControl.ResetState();
             }
-            foreach (var i in npcLockControl) {
-                i.ResetState();
+            foreach (var lockControl in npcLockControl) {
+                lockControl.ResetState();
             }
             playerScoreTxt.text = "0";
             npcScoreTxt.text = "0";

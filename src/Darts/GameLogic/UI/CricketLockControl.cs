@@ -19,7 +19,7 @@ namespace RALTADEX.Darts.GameLogic.UI
         private ELockSign restoreLockSign;
         private ELockSign curLockSign;
         private Sequence animSeq;
-        private bool test;
+        private bool isTesting;
         public void ResetState() {
             for (int i = 0; i < 3; i++) {
                 lockSignImgs[i].gameObject.SetActive(false);
@@ -29,24 +29,24 @@ namespace RALTADEX.Darts.GameLogic.UI
 
         public void SetLockSign(ELockSign lockSign) {
             animSeq = DOTween.Sequence();
-            float finalDelay = 0f;
+            float delay = 0f;
             int addCount = (int)lockSign - (int)curLockSign;
             if (addCount > 0) {
                 for (int i = (int)curLockSign; i < (int)curLockSign + addCount; i++) {
                     lockSignImgs[i].fillAmount = 0;
                     lockSignImgs[i].gameObject.SetActive(true);
-                    animSeq.Insert(finalDelay, lockSignImgs[i].DOFillAmount(1f, fillDuration));
-                    animSeq.Insert(finalDelay,
+                    animSeq.Insert(delay, lockSignImgs[i].DOFillAmount(1f, fillDuration));
+                    animSeq.Insert(delay,
                         lockSignImgs[i].rectTransform.DOScale(zoomScale, fillDuration).From().SetRelative(true).SetEase(scaleEaseType));
-                    finalDelay += enterDelay;
+                    delay += enterDelay;
                 }
             }
             curLockSign = lockSign;
         }
 
         public void TestLockSignAnimation() {
-            if (!test) {
-                test = true;
+            if (!isTesting) {
+                isTesting = true;
                 restoreLockSign = curLockSign;
             }
             curLockSign = initLockSign;
@@ -54,8 +54,8 @@ namespace RALTADEX.Darts.GameLogic.UI
         }
 
         public void RestoreLockSign() {
-            if (test) {
-                test = false;
+            if (isTesting) {
+                isTesting = false;
                 curLockSign = ELockSign.Locked;
                 SetLockSign(restoreLockSign);
             }

@@ -229,52 +229,52 @@ namespace RALTADEX.Darts.GameLogic.UI
                 }
             }
 
-            foreach (var i in curImgList)
+            foreach (var zoneImg in curImgList)
             {
-                i.transform.rotation = Quaternion.AngleAxis(centerAngle, dartTarget.DartTrans.forward);
-                i.color = fadeColor;
-                i.gameObject.SetActive(true);
-                i.DOFade(fadeAlpha, fadeDuration).SetLoops(-1, LoopType.Yoyo).SetId(FADE_STRING);
+                zoneImg.transform.rotation = Quaternion.AngleAxis(centerAngle, dartTarget.DartTrans.forward);
+                zoneImg.color = fadeColor;
+                zoneImg.gameObject.SetActive(true);
+                zoneImg.DOFade(fadeAlpha, fadeDuration).SetLoops(-1, LoopType.Yoyo).SetId(FADE_STRING);
             }
         }
 
         public void HideHightlight()
         {
-            List<Tween> tween = DOTween.TweensById(FADE_STRING);
-            if (tween != null && tween.Count > 0)
+            List<Tween> tweens = DOTween.TweensById(FADE_STRING);
+            if (tweens != null && tweens.Count > 0)
             {
-                foreach (var i in tween)
+                foreach (var tween in tweens)
                 {
-                    i.Kill();
+                    tween.Kill();
                 }
             }
 
-            foreach (var i in highlightImgList)
+            foreach (var zoneImg in highlightImgList)
             {
-                i.gameObject.SetActive(false);
-                if (i.gameObject.name == SINGLE_ZONE)
+                zoneImg.gameObject.SetActive(false);
+                if (zoneImg.gameObject.name == SINGLE_ZONE)
                 {
-                    singleZoneImgPool.Add(i);
+                    singleZoneImgPool.Add(zoneImg);
                 }
-                else if (i.gameObject.name == DOUBLE_ZONE)
+                else if (zoneImg.gameObject.name == DOUBLE_ZONE)
                 {
-                    doubleZoneImgPool.Add(i);
+                    doubleZoneImgPool.Add(zoneImg);
                 }
-                else if (i.gameObject.name == TRIPPLE_ZONE)
+                else if (zoneImg.gameObject.name == TRIPPLE_ZONE)
                 {
-                    trippleZoneImgPool.Add(i);
+                    trippleZoneImgPool.Add(zoneImg);
                 }
-                else if (i.gameObject.name == SINGLE_BULLSEYE)
+                else if (zoneImg.gameObject.name == SINGLE_BULLSEYE)
                 {
-                    singleBullseyeImgPool.Add(i);
+                    singleBullseyeImgPool.Add(zoneImg);
                 }
-                else if (i.gameObject.name == BULLSEYE)
+                else if (zoneImg.gameObject.name == BULLSEYE)
                 {
-                    bullseyeImgPool.Add(i);
+                    bullseyeImgPool.Add(zoneImg);
                 }
-                else if (i.gameObject.name == ALL_ZONE)
+                else if (zoneImg.gameObject.name == ALL_ZONE)
                 {
-                    allZoneImgPool.Add(i);
+                    allZoneImgPool.Add(zoneImg);
                 }
             }
             highlightImgList.Clear();

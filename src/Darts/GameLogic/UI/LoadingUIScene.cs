@@ -66,7 +66,7 @@ namespace RALTADEX.Darts.GameLogic.UI
             startPos = new Vector2(startPosX, ImgAnchorPos[0].y);
             endPos = new Vector2(endPosX, ImgAnchorPos[0].y);
 
-            windowShowPos = new Vector2(canvasTrans.anchoredPosition.x, canvasTrans.anchoredPosition.y);
+            windowShowPos = canvasTrans.anchoredPosition;
             windowStartPos = new Vector2(offsetPos, canvasTrans.anchoredPosition.y);
             windowEndPos = new Vector2(-offsetPos, canvasTrans.anchoredPosition.y);
         }

@@ -114,21 +114,21 @@ namespace RALTADEX.Darts.GameLogic.UI
         protected override IEnumerator EnterAnimation()
         {
             canvasTrans.anchoredPosition = windowStartPos;
-            var ienumerator = canvasTrans.DOAnchorPos(windowShowPos, windowEnterDuration).SetEase(windowEnterType);
-            yield return ienumerator.WaitForCompletion();
+            var tweener = canvasTrans.DOAnchorPos(windowShowPos, windowEnterDuration).SetEase(windowEnterType);
+            yield return tweener.WaitForCompletion();
         }
         protected override IEnumerator ExitAnimation()
         {
             canvasTrans.anchoredPosition = windowShowPos;
-            var ienumerator = canvasTrans.DOAnchorPos(windowLeavePos, windowEnterDuration).SetEase(windowLeaveType);
-            yield return ienumerator.WaitForCompletion();
+            var tweener = canvasTrans.DOAnchorPos(windowLeavePos, windowEnterDuration).SetEase(windowLeaveType);
+            yield return tweener.WaitForCompletion();
         }
 
         protected override IEnumerator RevertAnimation()
         {
             canvasTrans.anchoredPosition = windowLeavePos;
-            var ienumerator = canvasTrans.DOAnchorPos(windowShowPos, windowEnterDuration).SetEase(windowEnterType);
-            yield return ienumerator.WaitForCompletion();
+            var tweener = canvasTrans.DOAnchorPos(windowShowPos, windowEnterDuration).SetEase(windowEnterType);
+            yield return tweener.WaitForCompletion();
         }
 
         protected override void ResetState()

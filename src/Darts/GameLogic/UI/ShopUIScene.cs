@@ -74,30 +74,30 @@ namespace RALTADEX.Darts.GameLogic.UI
             showPos = panelRectTrans.anchoredPosition;
             hidePos = new Vector2(-offset, showPos.y);
 
-            var go = Instantiate(scrollItem);
-            go.SetData(dartConfig.defaultDart, this);
-            go.transform.SetParent(scrollParent);
-            go.gameObject.SetActive(true);
+            var shopItem = Instantiate(scrollItem);
+            shopItem.SetData(dartConfig.defaultDart, this);
+            shopItem.transform.SetParent(scrollParent);
+            shopItem.gameObject.SetActive(true);
 
 
             if (playerProfile.curUseDartID == dartConfig.defaultDart.id)
             {
-                go.Use();
-                curUseItem = go;
+                shopItem.Use();
+                curUseItem = shopItem;
             }
 
-            OnItemSelected(go);
+            OnItemSelected(shopItem);
             for (int i = 0; i < allDartList.Count; i++)
             {
-                go = Instantiate(scrollItem);
-                go.SetData(allDartList[i], this);
-                go.transform.SetParent(scrollParent);
-                go.gameObject.SetActive(true);
+                shopItem = Instantiate(scrollItem);
+                shopItem.SetData(allDartList[i], this);
+                shopItem.transform.SetParent(scrollParent);
+                shopItem.gameObject.SetActive(true);
 
                 if(playerProfile.curUseDartID == allDartList[i].id)
                 {
-                    go.Use();
-                    curUseItem = go;
+                    shopItem.Use();
+                    curUseItem = shopItem;
                 }
             }
 
