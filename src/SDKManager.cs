@@ -347,7 +347,7 @@ public class SDKManager : MonoBehaviour
 
 
 
-    public static void ShowInterstitial(int z)
+    public static void ShowInterstitial(int page)
     {
         if (RemoveAD == 1)
             return;
@@ -357,15 +357,15 @@ public class SDKManager : MonoBehaviour
             {
                 using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
                 {
-                    jo.CallStatic("ShowInterstitial", z);
+                    jo.CallStatic("ShowInterstitial", page);
                 }
             }
         }
         else if (Application.platform == platIOS)
         {
-            // z is cast to EPageParam and sent by name. For example, 6 gives {"page":"success"}. A
-            // number outside the enum is sent as its digits.
-            string param = "{\"page\":\"" + (EPageParam)z + "\"}";
+            // page is cast to EPageParam and sent by name. For example, 6 gives
+            // {"page":"success"}. A number outside the enum is sent as its digits.
+            string param = "{\"page\":\"" + (EPageParam)page + "\"}";
 
             MetaUnity.invokeMeta(1048578, param);
         }
@@ -552,11 +552,9 @@ public class SDKManager : MonoBehaviour
     /// </summary>
     public static void ShowLoadingAD()
     {
-        bool n = IsNativeAble();
-        if (n)
+        if (IsNativeAble())
         {
-            bool t = GetNativeWithBanner();
-            if (t)
+            if (GetNativeWithBanner())
             {
                 ShowBanner();
             }

@@ -159,7 +159,6 @@ namespace RALTADEX.Darts.GameLogic.Battle
         protected override Vector3 GetNpcShootDestination()
         {
             int shootScore = npc.CurrentScore;
-            Vector3 destination = Vector3.zero;
             float curRadius = 0;
             float curAngle = 0;
 
@@ -223,11 +222,9 @@ namespace RALTADEX.Darts.GameLogic.Battle
 
             }
 
-            destination = dartTarget.DartTrans.position +
+            return dartTarget.DartTrans.position +
                                 Quaternion.AngleAxis(curAngle, dartTarget.DartTrans.forward) * dartTarget.ShootUpDirection *
                                 curRadius;
-
-            return destination;
         }
     }
 }

@@ -363,9 +363,6 @@ namespace RALTADEX.Darts.GameLogic.Battle
                     lockScore = shootResult.score;
                 }
 
-                // This value is read before SetZoneStatus changes it and is not used afterwards.
-                ELockSign lockSign = character.Character == EPlayer.Player ? playerScoreLockSignDict[lockScore] : npcScoreLockSignDict[lockScore];
-
                 int finalScore = SetZoneStatus(character, shootResult);
 
                 scoreText.text = finalScore.ToString();

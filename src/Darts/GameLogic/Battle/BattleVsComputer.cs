@@ -240,7 +240,6 @@ namespace RALTADEX.Darts.GameLogic.Battle
 			float heightOffset = 0;
 			int scoreZoneIndex;
 
-			var shootPos = Vector3.zero;
 			if (targetZone.scoreZone == EScoreZone.Score_Bullseye)
 			{
 				shootAngle = Random.Range(0, 360f);
@@ -389,8 +388,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
 
 			// The angle is measured around the board's forward axis from ShootUpDirection, so
 			// angle 0 points at sector index 0.
-			shootPos = dartTarget.DartTrans.position + Quaternion.AngleAxis(shootAngle, dartTarget.DartTrans.forward) * dartTarget.ShootUpDirection * shootHeightRadius;
-			return shootPos;
+			return dartTarget.DartTrans.position + Quaternion.AngleAxis(shootAngle, dartTarget.DartTrans.forward) * dartTarget.ShootUpDirection * shootHeightRadius;
 		}
 	}
 }

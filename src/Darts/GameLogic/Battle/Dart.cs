@@ -217,17 +217,13 @@ namespace RALTADEX.Darts.GameLogic.Battle
 		/// </summary>
 		public Vector3 GetShootDestPos(DartTarget target, ShootParameters aimParam)
 		{
-			var destPos = Vector3.zero;
-
 			swipeSpeedY = (aimParam.endTouchPosY - aimParam.startTouchPosY) / aimParam.accumulateTime;
 			swipeSpeedX = (aimParam.endTouchPosX - aimParam.startTouchPosX) / aimParam.accumulateTime;
 
 			shootHeight = GetShootHeight(swipeSpeedY);
 			horizonOffset = Mathf.Sign(swipeSpeedX) * GameFrame.Instance.GetHorizonOffset(swipeSpeedX);
 
-			destPos = DartTrans.position + Vector3.up * shootHeight - target.DartTrans.right * horizonOffset;
-
-			return destPos;
+			return DartTrans.position + Vector3.up * shootHeight - target.DartTrans.right * horizonOffset;
 		}
 
 		public void NpcShoot(DartTarget target, Camera camOrtho, Vector3 destination)
@@ -296,7 +292,7 @@ namespace RALTADEX.Darts.GameLogic.Battle
 		float GetHeightOffset(float swipeDistanceY)
 		{
 			swipeDistanceY = Mathf.Clamp(swipeDistanceY, 0, Screen.height);
-			var ratio = swipeDistanceY / (float)(Screen.height);
+			var ratio = swipeDistanceY / Screen.height;
 			var offset = GameFrame.Instance.EvaluateHeightOffset(ratio);
 			UnityLog.Log("Clamp swipe distance y: " + swipeDistanceY + " ratio: " + ratio + " heightOffset: " + offset);
 			return offset;

@@ -40,7 +40,7 @@ namespace RALTADEX.Darts.GameLogic.Battle.Player
 
         public float GetRoundDetectChance(int round)
         {
-            float value = detectTargetChance + interlligenceCurve.Evaluate((float)round);
+            float value = detectTargetChance + interlligenceCurve.Evaluate(round);
 
             // The base plus the curve is clamped, so a base of 90 with a curve value of 20 still
             // gives 100, which always succeeds.
@@ -49,7 +49,7 @@ namespace RALTADEX.Darts.GameLogic.Battle.Player
 
         public float GetRoundAccuracy(int round)
         {
-            float value = shootAccuracy + accuracyCurve.Evaluate((float)round);
+            float value = shootAccuracy + accuracyCurve.Evaluate(round);
 
             return Mathf.Clamp(value, 0f, 100f);
         }
