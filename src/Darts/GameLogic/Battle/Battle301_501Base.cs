@@ -544,10 +544,10 @@ namespace RALTADEX.Darts.GameLogic.Battle
 
             // Fallback is only reached when there is no checkout or detection failed. aiConfig
             // must be an AIDetectTargetZone here, or the cast gives null.
-            var aiconfig = aiConfig as AIDetectTargetZone;
+            var detectConfig = aiConfig as AIDetectTargetZone;
             // Sorting by ascending detectInterlligence is what the threshold scan below depends
             // on. The list is sorted in place on every throw.
-            aiconfig.availiableZoneList.Sort(
+            detectConfig.availiableZoneList.Sort(
                 (AIDetectTargetZone.AIAvailableDetectZone x, AIDetectTargetZone.AIAvailableDetectZone y) =>
                 {
                     return x.detectInterlligence.CompareTo(y.detectInterlligence);
@@ -557,23 +557,23 @@ namespace RALTADEX.Darts.GameLogic.Battle
             int zoneIndex = 0;
             List<TargetZone> detectZonelist = new List<TargetZone>();
 
-            for (zoneIndex = 0; zoneIndex < aiconfig.availiableZoneList.Count; zoneIndex++)
+            for (zoneIndex = 0; zoneIndex < detectConfig.availiableZoneList.Count; zoneIndex++)
             {
                 // This finds the first tier the detect chance does not reach. The tier before it,
                 // the highest one reached, supplies the zones.
-                if (roundDetectChance < aiconfig.availiableZoneList[zoneIndex].detectInterlligence)
+                if (roundDetectChance < detectConfig.availiableZoneList[zoneIndex].detectInterlligence)
                 {
                     break;
                 }
             }
 
-            if (zoneIndex == aiconfig.availiableZoneList.Count)
+            if (zoneIndex == detectConfig.availiableZoneList.Count)
             {
-                detectZonelist = aiconfig.availiableZoneList[zoneIndex - 1].detectZoneList;
+                detectZonelist = detectConfig.availiableZoneList[zoneIndex - 1].detectZoneList;
             }
             else if (zoneIndex - 1 >= 0)
             {
-                detectZonelist = aiconfig.availiableZoneList[zoneIndex - 1].detectZoneList;
+                detectZonelist = detectConfig.availiableZoneList[zoneIndex - 1].detectZoneList;
             }
             else
             {

@@ -86,8 +86,8 @@ namespace RALTADEX.Darts.GameLogic.Battle
             bool doShoot = aiConfig.ShootTarget(curRound);
             // The cast assumes every count-up AI config is an AIDetectTargetZone; any other type
             // gives null here.
-            AIDetectTargetZone interlligence = aiConfig as AIDetectTargetZone;
-            interlligence.availiableZoneList.Sort((x, y) =>
+            AIDetectTargetZone detectConfig = aiConfig as AIDetectTargetZone;
+            detectConfig.availiableZoneList.Sort((x, y) =>
             {
                 return x.detectInterlligence.CompareTo(y.detectInterlligence);
             });
@@ -98,9 +98,9 @@ namespace RALTADEX.Darts.GameLogic.Battle
             // The zone tiers are sorted ascending by detectInterlligence, so the loop stops at the
             // first tier above the rolled chance. Example: tiers 0.2, 0.5, 0.8 and chance 0.6 stop
             // at index 2, and tier index 1 (0.5) is used.
-            for(index = 0; index < interlligence.availiableZoneList.Count; index++)
+            for(index = 0; index < detectConfig.availiableZoneList.Count; index++)
             {
-                if ( detectChance < interlligence.availiableZoneList[index].detectInterlligence)
+                if ( detectChance < detectConfig.availiableZoneList[index].detectInterlligence)
                 {
                     break;
                 }
@@ -108,13 +108,13 @@ namespace RALTADEX.Darts.GameLogic.Battle
 
             // If the chance is at least every threshold, the loop runs to the end and the highest
             // tier is used; this assumes the list is non-empty.
-            if (index == interlligence.availiableZoneList.Count)
+            if (index == detectConfig.availiableZoneList.Count)
             {
-                list = interlligence.availiableZoneList[index-1].detectZoneList;
+                list = detectConfig.availiableZoneList[index-1].detectZoneList;
             }
             else if(index - 1 >= 0 )
             {
-                list = interlligence.availiableZoneList[index-1].detectZoneList;
+                list = detectConfig.availiableZoneList[index-1].detectZoneList;
             }
             else
             {

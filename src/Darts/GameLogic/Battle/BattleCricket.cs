@@ -496,8 +496,8 @@ namespace RALTADEX.Darts.GameLogic.Battle
             bool doDetect = aiConfig.DetectTargetZone(curRound);
             bool doShoot = aiConfig.ShootTarget(curRound);
 
-            AIDetectTargetZone interlligence = aiConfig as AIDetectTargetZone;
-            interlligence.availiableZoneList.Sort((x, y) =>
+            AIDetectTargetZone detectConfig = aiConfig as AIDetectTargetZone;
+            detectConfig.availiableZoneList.Sort((x, y) =>
             {
                 return x.detectInterlligence.CompareTo(y.detectInterlligence);
             });
@@ -505,21 +505,21 @@ namespace RALTADEX.Darts.GameLogic.Battle
             int index = 0;
             List<TargetZone> list = new List<TargetZone>();
 
-            for (index = 0; index < interlligence.availiableZoneList.Count; index++)
+            for (index = 0; index < detectConfig.availiableZoneList.Count; index++)
             {
-                if (detectChance < interlligence.availiableZoneList[index].detectInterlligence)
+                if (detectChance < detectConfig.availiableZoneList[index].detectInterlligence)
                 {
                     break;
                 }
             }
 
-            if (index == interlligence.availiableZoneList.Count)
+            if (index == detectConfig.availiableZoneList.Count)
             {
-                list = interlligence.availiableZoneList[index - 1].detectZoneList;
+                list = detectConfig.availiableZoneList[index - 1].detectZoneList;
             }
             else if (index - 1 >= 0)
             {
-                list = interlligence.availiableZoneList[index - 1].detectZoneList;
+                list = detectConfig.availiableZoneList[index - 1].detectZoneList;
             }
             else
             {
